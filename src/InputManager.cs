@@ -1,0 +1,178 @@
+using ZALVALIX;
+using UnityEngine;
+using UnityEngine.EventSystems;
+/// <summary>
+/// Joystick movement on x and z relative to the rotator, and one-finger touch look.
+/// </summary>
+public class InputManager : MonoBehaviour
+{
+    private const string AXIS = nameof(Player);
+
+    public float moveSpeed = 5.0f;
+
+    public Transform rotator;
+
+    public float sensitivityX;
+
+    public float sensitivityY = 0.6f;
+
+    Vector2 currentRotation;
+    public float maxYAngle = 80.0f;
+
+    public float maxSwipeDistance = 1.0f;
+
+    public float minSwipeDistance = 0.01f;
+
+    public float rotateDampen = .1f;
+
+    private float turnMinimumDistance = 1.0f;
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+        Move();
+        Rotate();
+    }
+
+    void Rotate()
+    {
+        TouchControl();
+    }
+
+    Vector3 lastPos;
+
+    bool isMouseDown;
+
+    Vector3 movedPosition;
+
+    Rigidbody _Body;
+
+    Rigidbody Body => _Body ?? (_Body = GetComponent<Rigidbody>());
+
+    void Move()
+    {      
+        Vector3 moveInput = new Vector3(UltimateJoystick.GetHorizontalAxis(AXIS), 0, UltimateJoystick.GetVerticalAxis(AXIS));
+
+        if (moveInput == Vector3.zero)
+        {
+            // Horizontal velocity is set to zero each frame while gravity's y is kept, so the
+            // player stops when input stops.
+            Body.velocity = Vector3.zero.set(null, Body.velocity.y);
+            return;
+        }
+
+        moveDir = rotator.TransformDirection(moveInput).normalized;
+
+        Body.velocity = Vector3.zero.set(null, Body.velocity.y);
+
+        // The force is applied each frame after zeroing velocity, so the speed depends on
+        // moveSpeed, not on past frames.
+        Body.AddForce(moveDir.set(null, 0) * moveSpeed);
+    }
+
+    private void FixedUpdate()
+    {
+    }
+
+    float lastDirX;
+    float lastDirY;
+
+    Vector3 moveDir;
+
+    void MouseControl()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            isMouseDown = true;
+        }
+        if (Input.GetMouseButtonUp(0))
+        {
+            isMouseDown = false;
+        }
+
+        if (Bool.IsPointerOverUIObject(EventSystem.current) || !isMouseDown) return;
+
+        currentRotation.x += Input.GetAxis("Mouse X") * sensitivityX;
+        currentRotation.x = currentRotation.x;
+        currentRotation.y = Mathf.Clamp(currentRotation.y, -maxYAngle, maxYAngle);
+        rotator.rotation = Quaternion.Euler(currentRotation.y, currentRotation.x, 0);
+    }
+
+    Vector3 lastMousePos;
+
+    string moveText;
+
+    void OnPointerUp()
+    {
+        lastMousePos = Vector3.zero;
+    }
+
+    Vector3 result;
+
+    /// <summary>
+    /// The first delta after a release only sets lastMousePos. Turning starts from the next one.
+    /// </summary>
+    void OnPointerDown(Vector3 position)
+    {
+        if (lastMousePos != Vector3.zero)
+        {
+            result = position;
+            Debug.Log("ln");
+            currentRotation.x += position.x * sensitivityX;
+            currentRotation.x = currentRotation.x;
+            // Each frame eases rotateDampen (0.1) of the way to the target yaw.
+            rotator.rotation = Quaternion.Slerp(rotator.rotation, Quaternion.Euler(currentRotation.y, currentRotation.x, 0), rotateDampen);
+        }
+        lastMousePos = position;
+    }
+
+    Touch? rotateJob;
+
+    void TouchControl()
+    {
+        // Only one finger drives rotation, the first to move while not over UI. Moving onto UI
+        // releases it.
+        foreach (Touch i in Input.touches)
+        {
+            switch (i.phase)
+            {
+                case TouchPhase.Ended:
+                    {
+                        if (rotateJob.HasValue && i.fingerId == rotateJob.Value.fingerId)
+                        {
+                            OnPointerUp();
+                            lastDirY = lastDirX = 0;
+                            rotateJob = null;
+                        }
+                    }
+                    continue;
+                case TouchPhase.Moved:
+                    {
+                        if (!rotateJob.HasValue && !Bool.IsPointerOverUIObject(EventSystem.current, i.position))
+                        {
+                            rotateJob = i;
+                        }
+                        else if (rotateJob.HasValue && rotateJob.Value.fingerId == i.fingerId && Bool.IsPointerOverUIObject(EventSystem.current, i.position))
+                        {
+                            lastDirY = lastDirX = 0;
+                            OnPointerUp();
+                            rotateJob = null;
+                        }
+                    }
+                    break;
+                default:
+                    continue;
+            }
+            if (rotateJob.HasValue)
+            {
+                if (i.fingerId == rotateJob.Value.fingerId)
+                {
+                    OnPointerDown(i.deltaPosition);
+                }
+            }
+        }
+    }
+}

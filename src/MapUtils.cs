@@ -1,0 +1,20 @@
+using UnityEditor;
+using UnityEngine;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class MapUtils : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
