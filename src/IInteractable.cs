@@ -1,0 +1,7 @@
+/// <summary>
+/// Something the player acts on with the interact key.
+/// </summary>
+public interface IInteractable
+{
+    void Interactive();
+}
