@@ -117,9 +117,9 @@ public static class Program
 
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    static GameObject Child(string name, GameObject parent, params Type[] types)
+    static GameObject Child(string name, GameObject parent)
     {
-        var child = new GameObject(name, types);
+        var child = new GameObject(name);
         child.transform.parent = parent.transform;
         return child;
     }
