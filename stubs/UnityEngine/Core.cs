@@ -220,7 +220,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            scene.ToList().ForEach(g => Object.Destroy(g));
+            // Destroy takes the children with each root.
+            scene.Where(g => g.transform.parent == null).ToList().ForEach(g => Object.Destroy(g));
             routines.Clear();
             later.Clear();
             Time.timeScale = 1;
