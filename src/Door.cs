@@ -44,8 +44,8 @@ public class Door : MonoBehaviour, IInteractable
 
     private void Update()
     {
-        // Distance ignores z, so only the x and y offsets count.
-        if (isOpenning && Vector3.Distance(Singleton<Player>.instance.transform.position.set(null, null, 0), transform.position.set(null, null, 0)) > Singleton<Player>.instance.interactiveDistance)
+        // Distance ignores height, so only the x and z offsets on the ground count.
+        if (isOpenning && Vector3.Distance(Singleton<Player>.instance.transform.position.set(null, 0), transform.position.set(null, 0)) > Singleton<Player>.instance.interactiveDistance)
         {
             CloseDoor();
         }
