@@ -33,7 +33,6 @@ public class InputManager : MonoBehaviour
 
     private void Update()
     {
-        Move();
         Rotate();
     }
 
@@ -58,8 +57,8 @@ public class InputManager : MonoBehaviour
 
         if (moveInput == Vector3.zero)
         {
-            // Horizontal velocity is set to zero each frame while gravity's y is kept, so the
-            // player stops when input stops.
+            // Horizontal velocity is set to zero each physics step while gravity's y is kept, so
+            // the player stops when input stops.
             Body.velocity = Vector3.zero.set(null, Body.velocity.y);
             return;
         }
@@ -68,13 +67,14 @@ public class InputManager : MonoBehaviour
 
         Body.velocity = Vector3.zero.set(null, Body.velocity.y);
 
-        // The force is applied each frame after zeroing velocity, so the speed depends on
-        // moveSpeed, not on past frames.
+        // The force is applied each physics step after zeroing velocity, so the speed depends on
+        // moveSpeed, not on past frames or the frame rate.
         Body.AddForce(moveDir.set(null, 0) * moveSpeed);
     }
 
     private void FixedUpdate()
     {
+        Move();
     }
 
     float lastDirX;

@@ -214,6 +214,8 @@ namespace UnityEngine
         public static List<GameObject> scene = new List<GameObject>();
         internal static List<(float time, Object obj)> later = new List<(float, Object)>();
         static List<Routine> routines = new List<Routine>();
+        const float FixedStep = 0.02f;
+        static float physicsTime;
 
         /// <summary>Builds the named scene; set by the host.</summary>
         public static Action<string> builder;
@@ -253,8 +255,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: a pending scene load, Start, FixedUpdate with the rigidbodies, Update,
-        /// coroutines, then delayed destroys. Per-frame input is cleared at the end.
+        /// One frame: a pending scene load, Start, each fixed step's FixedUpdate and rigidbodies,
+        /// Update, coroutines, then delayed destroys. Per-frame input is cleared at the end.
         /// </summary>
         public static void Frame(float dt)
         {
@@ -274,12 +276,16 @@ namespace UnityEngine
                 Call(b, "Start");
             }
             var live = Live().Where(b => b.started).ToArray();
-            foreach (var b in live) Call(b, "FixedUpdate");
-            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+            // Physics runs in fixed steps, none or several a frame.
+            for (physicsTime += Time.deltaTime; physicsTime >= FixedStep; physicsTime -= FixedStep)
             {
-                body.velocity += body.force * Time.deltaTime;
-                body.force = Vector3.zero;
-                body.transform.position += body.velocity * Time.deltaTime;
+                foreach (var b in live) Call(b, "FixedUpdate");
+                foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+                {
+                    body.velocity += body.force * FixedStep;
+                    body.force = Vector3.zero;
+                    body.transform.position += body.velocity * FixedStep;
+                }
             }
             foreach (var b in live) Call(b, "Update");
             foreach (var r in routines.ToArray())
