@@ -52,6 +52,7 @@ namespace RS
                          if (deathCount >= Singleton<UI>.instance.adFrequency)
                          {
                              FAdsK.ShowAds();
+                             deathCount = 0;
                          }
                          else
                          {

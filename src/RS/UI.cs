@@ -82,6 +82,7 @@ namespace RS
                 if (GameManager.deathCount >= Singleton<UI>.instance.adFrequency)
                 {
                     FAdsK.ShowAds();
+                    GameManager.deathCount = 0;
                 }
                 else
                 {
