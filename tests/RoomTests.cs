@@ -22,6 +22,11 @@ public class RoomTests
         var stopped = Position;
         Run("wait 1");
         Assert.Equal(stopped, Position);
+        Run("joy 0 1");
+        float walked = Vector3.Distance(stopped, Position);
+        stopped = Position;
+        Enumerable.Range(0, 100).ToList().ForEach(_ => Engine.Frame(Program.FrameTime / 2));
+        Assert.Equal(walked, Vector3.Distance(stopped, Position), 0.05);
     }
 
     [Fact]
@@ -47,9 +52,13 @@ public class RoomTests
         Assert.False(Find<Door>().GetComponent<BoxCollider>().enabled);
         Assert.Null(Find<Book>());
         Assert.True(Find<Calculator>().root.activeSelf);
+        Run("joy 0 -1", "joy 0 0");
+        Assert.False(DoorOpen);
+        Run("joy 0 1", "joy 0 0", "key Q");
+        Assert.True(DoorOpen);
         Run("joy -1 0", "joy 0 0");
         Assert.False(DoorOpen);
-        Run("key Q", "wait 9.8");
+        Run("key Q", "wait 3.8");
         Assert.False(DoorOpen);
         Assert.Null(Find<Book>());
         Run("wait 20.2");
