@@ -24,9 +24,9 @@ public class RoomTests
         Assert.Equal(stopped, Position);
         Run("joy 0 1");
         float walked = Vector3.Distance(stopped, Position);
-        stopped = Position;
+        var from = Position;
         Enumerable.Range(0, 100).ToList().ForEach(_ => Engine.Frame(Program.FrameTime / 2));
-        Assert.Equal(walked, Vector3.Distance(stopped, Position), 0.05);
+        Assert.Equal(walked, Vector3.Distance(from, Position), 0.05);
     }
 
     [Fact]
