@@ -80,9 +80,9 @@ public class Calculator : Singleton<Calculator>
     {
         if (isCompleted || string.IsNullOrEmpty(answer)) return;
         // Exact string compare, so "05" does not match "5".
-        bool x = answer == currentQuest.answer;
-        checkMarks[numQuest].UpdateMark(x);
-        Audio.Play(x ? AudioList.True : AudioList.False, 1);
+        bool isCorrect = answer == currentQuest.answer;
+        checkMarks[numQuest].UpdateMark(isCorrect);
+        Audio.Play(isCorrect ? AudioList.True : AudioList.False, 1);
         numQuest++;
         // After the third answer the panel closes after 1 s. isCompleted blocks input until then.
         if (numQuest >= 3)
