@@ -239,7 +239,7 @@ public static class Program
             var cells = new Dictionary<(int, int), char>();
             foreach (var block in UnityEngine.Object.FindObjectsOfType<Block>())
             {
-                cells[(Mathf.RoundToInt(block.transform.position.x), Mathf.RoundToInt(block.transform.position.y))] = !block.walkable ? '#' : block.isSlat ? '*' : '.';
+                cells[(Mathf.RoundToInt(block.transform.position.x), Mathf.RoundToInt(block.transform.position.y))] = !block.walkable ? '#' : block.isSplat ? '*' : '.';
             }
             foreach (var ball in UnityEngine.Object.FindObjectsOfType<Ball>())
             {

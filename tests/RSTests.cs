@@ -16,7 +16,7 @@ public class RSTests
         int vibrations = Handheld.vibrations;
         Run("swipe 100 0");
         Assert.Equal(new Vector3(4, 3), Find<Ball>().transform.position);
-        Assert.Equal(4, Floor.Count(b => b.isSlat));
+        Assert.Equal(4, Floor.Count(b => b.isSplat));
         Assert.Equal(6, Find<GameManager>().splatAvaiable);
         Assert.Equal(vibrations + 1, Handheld.vibrations);
         Assert.Equal(1, Find<Ball>().GetComponent<DOTweenAnimation>().restarts);
@@ -77,7 +77,7 @@ public class RSTests
         Assert.Equal(ads + 1, InterstitialAd.shown);
         Assert.InRange(Find<GameManager>().splatAvaiable, 1, 14);
         Run("wait 0.5");
-        Assert.All(Floor, b => Assert.True(b.isSlat));
+        Assert.All(Floor, b => Assert.True(b.isSplat));
         Assert.True(Find<GameManager>().isVictory);
         Assert.Equal(0, RS.UI.LEVEL);
     }

@@ -121,7 +121,7 @@ namespace RS
 
                     if (block.walkable)
                     {
-                        block.isSlat = true;
+                        block.isSplat = true;
                     }
 
                 }

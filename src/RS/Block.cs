@@ -21,7 +21,7 @@ namespace RS
         [SerializeField]
         bool _isSplat;
 
-        List<Ball> players;
+        List<Ball> balls;
 
         MeshRenderer meshRenderer { get { if (!_meshRenderer) _meshRenderer = GetComponent<MeshRenderer>(); return _meshRenderer; } }
 
@@ -48,7 +48,7 @@ namespace RS
             transform.localPosition = new Vector3(Mathf.RoundToInt(transform.localPosition.x), Mathf.RoundToInt(transform.localPosition.y), Mathf.RoundToInt(!walkable ? 0f : GameConfig.instance.baseData.zScale));
         }
 
-        public bool isSlat
+        public bool isSplat
         {
             get
             {
@@ -79,8 +79,8 @@ namespace RS
             // Start must run on walkable blocks before any ball slide. Otherwise the remaining
             // count is short and victory can fire early or at zero.
             if (walkable) transform.localScale = Vector3.one.set(null, null, GameConfig.instance.baseData.zScale) * GameConfig.instance.baseData.scaleRaito;
-            players = FindObjectsOfType<Ball>().ToList();
-            isSlat = false;
+            balls = FindObjectsOfType<Ball>().ToList();
+            isSplat = false;
             var material = walkable ? GameConfig.instance.baseData.black : GameConfig.instance.baseData.white;
 
             material = new Material(material);

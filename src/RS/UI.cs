@@ -102,9 +102,9 @@ namespace RS
             {
                 for (int k = 0; k < combo && i >= 0; k++)
                 {
-                    // Sets through isSlat, so the remaining count drops and victory fires
+                    // Sets through isSplat, so the remaining count drops and victory fires
                     // normally.
-                    blocks[i].isSlat = true;
+                    blocks[i].isSplat = true;
                     i--;
                 }
                 if (i < 0) break;
