@@ -69,11 +69,11 @@ namespace RS
 
         void Start()
         {
-            Ball p = FindObjectOfType<Ball>();
+            Ball ball = FindObjectOfType<Ball>();
             // Swaps the scene's ball for the alternativeBall prefab at the same spot.
-            GameObject alName = Instantiate(alternativeBall);
-            alName.transform.position = p.transform.position;
-            Destroy(p.gameObject);
+            GameObject newBall = Instantiate(alternativeBall);
+            newBall.transform.position = ball.transform.position;
+            Destroy(ball.gameObject);
             victoryFx.SetActive(false);
             color = GameConfig.instance.baseData.colors[Random.Range(0, GameConfig.instance.baseData.colors.Count)];
             var main = hitEffect.GetComponent<ParticleSystem>().main;
