@@ -142,13 +142,10 @@ namespace RS
 
             Vector3 start = transform.position;
 
-            Vector3 ds = destination - transform.position;
-
-
             // Clamping the distance to 0.1–8 makes the lerp step time / dist × speed. With speed
             // 10, a 4-unit slide takes 0.4 s, and anything longer than 8 units moves faster than
             // speed.
-            float dist = Mathf.Clamp(ds.magnitude, 0.1f, 8f);
+            float dist = Mathf.Clamp((destination - transform.position).magnitude, 0.1f, 8f);
 
             float near = 0.1f;
 
@@ -163,7 +160,7 @@ namespace RS
                 transform.position = Vector3.Lerp(start, destination, t);
                 Check();
 
-                if (Vector3.Distance(transform.position, destination) < 0.1f)
+                if (Vector3.Distance(transform.position, destination) < near)
                 {
                     break;
                 }
