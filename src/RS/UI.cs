@@ -117,9 +117,7 @@ namespace RS
         public void Skip()
         {
             // The skip only runs when ShowAds returns true.
-            var result = FAdsK.ShowAds();
-
-            if (result)
+            if (FAdsK.ShowAds())
             {
                 Corountine.Invoke(SkipLevel(), this);
             }
@@ -143,12 +141,12 @@ namespace RS
             {
                 // Finds walkable blocks stacked one unit in front of a wall block and deletes
                 // them.
-                var collids = Physics.OverlapSphere(b.transform.position + Vector3.forward, 0.1f);
-                if (collids.Length > 0)
+                var colliders = Physics.OverlapSphere(b.transform.position + Vector3.forward, 0.1f);
+                if (colliders.Length > 0)
                 {
-                    for (int i = 0; i < collids.Length; i++)
+                    for (int i = 0; i < colliders.Length; i++)
                     {
-                        var item = collids[i];
+                        var item = colliders[i];
                         Block block = item.gameObject.GetComponent<Block>();
                         if (block.walkable)
                         {
@@ -180,17 +178,17 @@ namespace RS
         [Button]
         void ReValidate()
         {
-            int rc = 0;
+            int resolvedCount = 0;
             ZALVALIX.Array.forEach(FindObjectsOfType<Block>(), b =>
             {
                 // Fixes blocks that show the black material but are flagged non-walkable.
                 if (b.GetComponent<MeshRenderer>().sharedMaterial == GameConfig.instance.baseData.black && !b.walkable)
                 {
                     b.walkable = true;
-                    rc++;
+                    resolvedCount++;
                 }
             });
-            Debug.Log("Total resolve: " + rc);
+            Debug.Log("Total resolve: " + resolvedCount);
         }
     }
 }
