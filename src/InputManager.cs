@@ -96,7 +96,6 @@ public class InputManager : MonoBehaviour
         if (Bool.IsPointerOverUIObject(EventSystem.current) || !isMouseDown) return;
 
         currentRotation.x += Input.GetAxis("Mouse X") * sensitivityX;
-        currentRotation.x = currentRotation.x;
         currentRotation.y = Mathf.Clamp(currentRotation.y, -maxYAngle, maxYAngle);
         rotator.rotation = Quaternion.Euler(currentRotation.y, currentRotation.x, 0);
     }
@@ -122,7 +121,6 @@ public class InputManager : MonoBehaviour
             result = position;
             Debug.Log("ln");
             currentRotation.x += position.x * sensitivityX;
-            currentRotation.x = currentRotation.x;
             // Each frame eases rotateDampen (0.1) of the way to the target yaw.
             rotator.rotation = Quaternion.Slerp(rotator.rotation, Quaternion.Euler(currentRotation.y, currentRotation.x, 0), rotateDampen);
         }
