@@ -100,34 +100,34 @@ public class InputManager : MonoBehaviour
         rotator.rotation = Quaternion.Euler(currentRotation.y, currentRotation.x, 0);
     }
 
-    Vector3 lastMousePos;
+    Vector3 lastDelta;
 
     string moveText;
 
     void OnPointerUp()
     {
-        lastMousePos = Vector3.zero;
+        lastDelta = Vector3.zero;
     }
 
     Vector3 result;
 
     /// <summary>
-    /// The first delta after a release only sets lastMousePos. Turning starts from the next one.
+    /// The first delta after a release only sets lastDelta. Turning starts from the next one.
     /// </summary>
-    void OnPointerDown(Vector3 position)
+    void OnDrag(Vector3 delta)
     {
-        if (lastMousePos != Vector3.zero)
+        if (lastDelta != Vector3.zero)
         {
-            result = position;
+            result = delta;
             Debug.Log("ln");
-            currentRotation.x += position.x * sensitivityX;
+            currentRotation.x += delta.x * sensitivityX;
             // Each frame eases rotateDampen (0.1) of the way to the target yaw.
             rotator.rotation = Quaternion.Slerp(rotator.rotation, Quaternion.Euler(currentRotation.y, currentRotation.x, 0), rotateDampen);
         }
-        lastMousePos = position;
+        lastDelta = delta;
     }
 
-    Touch? rotateJob;
+    Touch? rotateTouch;
 
     void TouchControl()
     {
@@ -139,36 +139,36 @@ public class InputManager : MonoBehaviour
             {
                 case TouchPhase.Ended:
                     {
-                        if (rotateJob.HasValue && i.fingerId == rotateJob.Value.fingerId)
+                        if (rotateTouch.HasValue && i.fingerId == rotateTouch.Value.fingerId)
                         {
                             OnPointerUp();
                             lastDirY = lastDirX = 0;
-                            rotateJob = null;
+                            rotateTouch = null;
                         }
                     }
                     continue;
                 case TouchPhase.Moved:
                     {
-                        if (!rotateJob.HasValue && !Bool.IsPointerOverUIObject(EventSystem.current, i.position))
+                        if (!rotateTouch.HasValue && !Bool.IsPointerOverUIObject(EventSystem.current, i.position))
                         {
-                            rotateJob = i;
+                            rotateTouch = i;
                         }
-                        else if (rotateJob.HasValue && rotateJob.Value.fingerId == i.fingerId && Bool.IsPointerOverUIObject(EventSystem.current, i.position))
+                        else if (rotateTouch.HasValue && rotateTouch.Value.fingerId == i.fingerId && Bool.IsPointerOverUIObject(EventSystem.current, i.position))
                         {
                             lastDirY = lastDirX = 0;
                             OnPointerUp();
-                            rotateJob = null;
+                            rotateTouch = null;
                         }
                     }
                     break;
                 default:
                     continue;
             }
-            if (rotateJob.HasValue)
+            if (rotateTouch.HasValue)
             {
-                if (i.fingerId == rotateJob.Value.fingerId)
+                if (i.fingerId == rotateTouch.Value.fingerId)
                 {
-                    OnPointerDown(i.deltaPosition);
+                    OnDrag(i.deltaPosition);
                 }
             }
         }
