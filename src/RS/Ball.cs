@@ -145,7 +145,7 @@ namespace RS
             // Clamping the distance to 0.1–8 makes the lerp step time / dist × speed. With speed
             // 10, a 4-unit slide takes 0.4 s, and anything longer than 8 units moves faster than
             // speed.
-            float dist = Mathf.Clamp((destination - transform.position).magnitude, 0.1f, 8f);
+            float dist = Mathf.Clamp((destination - start).magnitude, 0.1f, 8f);
 
             float near = 0.1f;
 
